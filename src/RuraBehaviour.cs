@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class RuraBehaviour : ObstacleBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+}

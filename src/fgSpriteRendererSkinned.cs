@@ -1,0 +1,125 @@
+using UnityEngine;
+
+/// <summary>
+/// Provides the interface to directly draw sprites using a skinned mesh renderer
+/// </summary>
+public static class fgSpriteRendererSkinned {
+
+	#region Interface
+	/// <summary>
+	/// Draws the sprite based on current settings
+	/// </summary>
+	/// <param name="pSpriteMesh">The sprite mesh object holding all the data for the sprite</param>
+	/// <param name="pSprite">The sprite number to draw from the texture atlas</param>
+	/// <param name="pMeshFilter">Mesh filter to use for rendering</param>
+	/// <param name="pRenderer">Renderer object used for setting material and flipping sprite</param>
+	/// <param name="pMeshColor">Sets the vertex color</param>
+	public static void Render(fgSpriteMesh pSpriteMesh, int pSprite, MeshFilter pMeshFilter, Renderer pRenderer, Color pMeshColor) {
+		//Get the scale factor
+		float scaleFactor = pSpriteMesh.Size * 0.01f;
+
+		//Get the size of the cropped sprite
+		int width = (int)pSpriteMesh.SpriteGroup.textureData[pSprite].cropRect.width;
+		int height = (int)pSpriteMesh.SpriteGroup.textureData[pSprite].cropRect.height;
+
+		//Get the uv rectangle of the current sprite
+		Rect uvRect = pSpriteMesh.SpriteGroup.uvRectangles[pSprite];
+
+		//Set vertices
+		Vector3[] vertices = new Vector3[4];
+
+		//Get the offset based on settings
+		Vector3 offset = GetAnchorOffset(pSpriteMesh, pSprite, width, height);
+
+		vertices[0] = new Vector3(offset.x, offset.y, offset.z) * scaleFactor;
+		vertices[1] = new Vector3(offset.x, offset.y + height, offset.z) * scaleFactor;
+		vertices[2] = new Vector3(offset.x + width, offset.y + height, offset.z) * scaleFactor;
+		vertices[3] = new Vector3(offset.x + width, offset.y, offset.z) * scaleFactor;
+
+		//Set the triangles
+		int[] triangles = new int[6];
+		triangles[0] = 0;
+		triangles[1] = 1;
+		triangles[2] = 2;
+		triangles[3] = 0;
+		triangles[4] = 2;
+		triangles[5] = 3;
+
+		//Set the uvs
+		Vector2[] uvs = new Vector2[4];
+		uvs[0] = new Vector2(uvRect.x, uvRect.y);
+		uvs[1] = new Vector2(uvRect.x, uvRect.y + uvRect.height);
+		uvs[2] = new Vector2(uvRect.x + uvRect.width, uvRect.y + uvRect.height);
+		uvs[3] = new Vector2(uvRect.x + uvRect.width, uvRect.y);
+
+		//Set color
+		Color[] colors = new Color[4];
+		colors[0] = pMeshColor;
+		colors[1] = pMeshColor;
+		colors[2] = pMeshColor;
+		colors[3] = pMeshColor;
+
+		//Set the mesh data
+		Mesh m = new Mesh();
+		m.vertices = vertices;
+		m.triangles = triangles;
+		m.uv = uvs;
+		m.colors = colors;
+
+		pMeshFilter.mesh = m;
+	}
+	#endregion
+
+	#region Private Methods
+	/// <summary>
+	/// Gets the anchor offset based on the current anchor settings
+	/// </summary>
+	/// <param name="pSprite">The sprite to calculate for</param>
+	/// <param name="pWidth">Width of the sprite part</param>
+	/// <param name="pHeight">Height of the sprite part</param>
+	/// <returns>Anchor offset</returns>
+	public static Vector3 GetAnchorOffset(fgSpriteMesh pSpriteMesh, int pSprite, int pWidth, int pHeight) {
+		float offsetX = pWidth;
+		float offsetY = pHeight;
+
+		float x = 0;
+		float y = 0;
+
+		//Depending on the alignment we use different X pivots
+		switch (pSpriteMesh.SpriteAnchor) {
+			case fgSpriteMesh.Anchor.UpperCenter:
+			case fgSpriteMesh.Anchor.MiddleCenter:
+			case fgSpriteMesh.Anchor.LowerCenter:
+				x = -(offsetX / 2);
+				break;
+			case fgSpriteMesh.Anchor.UpperRight:
+			case fgSpriteMesh.Anchor.MiddleRight:
+			case fgSpriteMesh.Anchor.LowerRight:
+				x = -offsetX;
+				break;
+		}
+
+		//Depending on the alignment we use different Y pivots
+		switch (pSpriteMesh.SpriteAnchor) {
+			case fgSpriteMesh.Anchor.MiddleLeft:
+			case fgSpriteMesh.Anchor.MiddleCenter:
+			case fgSpriteMesh.Anchor.MiddleRight:
+				y = -(offsetY / 2);
+				break;
+			case fgSpriteMesh.Anchor.UpperLeft:
+			case fgSpriteMesh.Anchor.UpperCenter:
+			case fgSpriteMesh.Anchor.UpperRight:
+				y = -offsetY;
+				break;
+		}
+
+		//Top left does not require offsetting
+		if (pSpriteMesh.SpriteAnchor == fgSpriteMesh.Anchor.UpperLeft) {
+			x = pSpriteMesh.SpriteGroup.textureData[pSprite].cropRect.x;
+			y = pSpriteMesh.SpriteGroup.textureData[pSprite].cropRect.y;
+		}
+
+		return new Vector3(x + pSpriteMesh.SpriteAnchorOffset.x, y + pSpriteMesh.SpriteAnchorOffset.y, pSpriteMesh.SpriteAnchorOffset.z);
+	}
+	#endregion
+}
