@@ -4,10 +4,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Every test keeps its PlayerPrefs in a fresh file of its own.
+// Every test keeps its PlayerPrefs in a fresh file of its own, and finds no score server unless it starts one.
 public abstract class PrefsTest {
 	protected PrefsTest() {
 		Environment.SetEnvironmentVariable("PLAYERPREFS", Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"));
+		Environment.SetEnvironmentVariable("WWW_PROXY", "http://127.0.0.1:9");
 	}
 }
 
