@@ -31,13 +31,13 @@ public class PostScore2LayerBehaviour : LayerBehaviour {
 	// Use this for initialization
 	void Start () {
 		instance = this.gameObject;
+		smRetry.OnButtonClicked+=OnRetryClick;
 		instance.SetActive(false);
 	}
 	
 	public void OnEnable() {
 		base.OnEnable();
 		posting = true;
-		smRetry.OnButtonClicked+=OnRetryClick;
 		stmMessage.Text = strPleaseWait;
 		smRetry.gameObject.SetActive(false);
 		StartCoroutine(PostHighscore());

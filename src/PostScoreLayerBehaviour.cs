@@ -60,6 +60,7 @@ public class PostScoreLayerBehaviour : LayerBehaviour {
 	
 	public void OnOKClicked(GameObject o) {
 		GameBehaviour.instance.sndSelect.Play();
+		PlayerPrefs.SetString("DefaultName", UserName);
 		PostScore2LayerBehaviour.instance.SetActive(true);		
 		instance.SetActive(false);
 	}
