@@ -10,6 +10,10 @@ public static class Scenes {
 	public static Action<int> Builder(string scene) {
 		switch (scene) {
 			case "game": return level => { if (level == 0) Splash(); else Game(); };
+			case "sprite": return level => Sprite();
+			case "audio": return level => Audio();
+			case "stats": return level => Make("StatsExample", null).AddComponent<fgStatsExample>();
+			case "storage": return level => Make("StorageExample", null).AddComponent<fgStorageExample>();
 			default: throw new ArgumentException("no such scene: " + scene);
 		}
 	}
@@ -116,6 +120,39 @@ public static class Scenes {
 
 		Engine.Prefab(Stars().gameObject, "StarsPrefab");
 		Engine.Prefab(Bricks().gameObject, "BrickParticlesPrefab");
+	}
+
+	// A button that toggles an animation looping over four blank frames of a placeholder sprite group.
+	static void Sprite() {
+		Camera camera = Make("Camera", null, 0, 0, -10).AddComponent<Camera>();
+		fgSpriteGroup group = Make("SpriteGroup", null).AddComponent<fgSpriteGroup>();
+		group.textures = new Texture2D[4];
+		group.uvRectangles = new Rect[4];
+		group.textureData = new fgSpriteGroup.TextureData[4];
+		for (int i = 0; i < 4; i++) {
+			group.textures[i] = new Texture2D(32, 32) { name = "Frame" + i };
+			group.uvRectangles[i] = new Rect(i / 4f, 0, 1 / 4f, 1);
+			group.textureData[i] = new fgSpriteGroup.TextureData { cropRect = new Rect(0, 0, 32, 32) };
+		}
+		group.atlas = new Texture2D(128, 32);
+		group.material = new Material();
+
+		fgSpriteExample example = Make("SpriteExample", null).AddComponent<fgSpriteExample>();
+		example.mySpriteMeshButton = Button("Button", null, camera, 0, -2);
+		example.mySpriteMeshButton.settings.spriteGroup = group;
+		Text("Text", example.mySpriteMeshButton.transform, camera, 0, 0, 0, "Play!");
+		fgSpriteAnimation animation = Make("Animated", null, 0, 1).AddComponent<fgSpriteAnimation>();
+		animation.animations.Add(new fgSpriteAnimation.AnimationObject { id = "Loop", type = fgSpriteAnimation.AnimationObject.Type.Loop, frames = { 0, 1, 2, 3 } });
+		animation.playAutomatically = 0;
+		example.myAnimatedSpriteMesh = animation.GetComponent<fgSpriteMesh>();
+		example.myAnimatedSpriteMesh.settings.spriteGroup = group;
+	}
+
+	static void Audio() {
+		fgAudioExample example = Make("AudioExample", null).AddComponent<fgAudioExample>();
+		example.singleAudioClip = new AudioClip { name = "SingleAudioClip" };
+		example.multipleAudioClips = new[] { new AudioClip { name = "AudioClip1" }, new AudioClip { name = "AudioClip2" }, new AudioClip { name = "AudioClip3" } };
+		example.music = new AudioClip { name = "Music" };
 	}
 
 	static GameObject Make(string name, Transform parent, float x = 0, float y = 0, float z = 0) {

@@ -39,8 +39,8 @@ public static class fgSpriteRendererMesh {
 			float atlasTexelHeight = 1f / (float)pSpriteMesh.SpriteGroup.atlas.height;
 
 			float pl = atlasTexelWidth * pSpriteMesh.BleedCompensation.x;
-			float pt = atlasTexelWidth * pSpriteMesh.BleedCompensation.y;
-			float pr = atlasTexelHeight * pSpriteMesh.BleedCompensation.z;
+			float pt = atlasTexelHeight * pSpriteMesh.BleedCompensation.y;
+			float pr = atlasTexelWidth * pSpriteMesh.BleedCompensation.z;
 			float pb = atlasTexelHeight * pSpriteMesh.BleedCompensation.w;
 
 			uvRect = new Rect(uvRect.x + pl, uvRect.y + pb, uvRect.width - pl - pr, uvRect.height - pb - pt);

@@ -38,8 +38,8 @@ public static class fgSpriteRendererNineslice {
 			float atlasTexelHeight = 1f / (float)pSpriteMesh.SpriteGroup.atlas.height;
 
 			float pl = atlasTexelWidth * pSpriteMesh.BleedCompensation.x;
-			float pt = atlasTexelWidth * pSpriteMesh.BleedCompensation.y;
-			float pr = atlasTexelHeight * pSpriteMesh.BleedCompensation.z;
+			float pt = atlasTexelHeight * pSpriteMesh.BleedCompensation.y;
+			float pr = atlasTexelWidth * pSpriteMesh.BleedCompensation.z;
 			float pb = atlasTexelHeight * pSpriteMesh.BleedCompensation.w;
 
 			uvRect = new Rect(uvRect.x + pl, uvRect.y + pb, uvRect.width - pl - pr, uvRect.height - pb - pt);
@@ -143,7 +143,7 @@ public static class fgSpriteRendererNineslice {
 		return new fgSpriteMesh.SpriteInfo {
 			Center = new Vector3((vertices[0].x + vertices[3].x) / 2f, (vertices[0].y + vertices[12].y) / 2f, 0), //Make sure we apply bleed compensation here
 			Width = vertices[3].x - vertices[0].x,
-			Height = vertices[12].y - vertices[0].y
+			Height = vertices[0].y - vertices[12].y
 		};
 	}
 

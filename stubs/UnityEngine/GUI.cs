@@ -29,7 +29,7 @@ namespace UnityEngine {
 
 		public static bool Button(string text, params GUILayoutOption[] options) {
 			Engine.gui.Add("button: " + text);
-			if (Engine.guiClick != text) return false;
+			if (Engine.guiClick != text.Trim()) return false;
 			Engine.guiClick = null;
 			return true;
 		}
