@@ -195,25 +195,27 @@ public static class Scenes {
 	}
 
 	// A pair of pipes with a candy between them, and a brick wall, each recycled as the board scrolls.
+	static T Obstacle<T>(string name) where T : ObstacleBehaviour {
+		T obstacle = Engine.Prefab(Make(name, null)).AddComponent<T>();
+		obstacle.width = 4;
+		obstacle.minY = -2;
+		obstacle.maxY = 2;
+		return obstacle;
+	}
+
 	static GameObject Pipes() {
-		RuraBehaviour pipes = Engine.Prefab(Make("Pipes", null)).AddComponent<RuraBehaviour>();
-		pipes.width = 4;
-		pipes.minY = -2;
-		pipes.maxY = 2;
-		Box("PipeTop", pipes.transform, 0, 6.5f, 1, 10, "Obstacle");
-		Box("PipeBottom", pipes.transform, 0, -6.5f, 1, 10, "Obstacle");
-		BoxCollider candy = Box("Candy", pipes.transform, 0, 0, 0.5f, 0.5f, "Candy");
+		Transform pipes = Obstacle<RuraBehaviour>("Pipes").transform;
+		Box("PipeTop", pipes, 0, 6.5f, 1, 10, "Obstacle");
+		Box("PipeBottom", pipes, 0, -6.5f, 1, 10, "Obstacle");
+		BoxCollider candy = Box("Candy", pipes, 0, 0, 0.5f, 0.5f, "Candy");
 		candy.isTrigger = true;
 		candy.gameObject.AddComponent<CandyBehaviour>();
 		return pipes.gameObject;
 	}
 
 	static GameObject Wall() {
-		ObstacleBehaviour wall = Engine.Prefab(Make("Wall", null)).AddComponent<ObstacleBehaviour>();
-		wall.width = 4;
-		wall.minY = -2;
-		wall.maxY = 2;
-		Box("Bricks", wall.transform, 0, 0, 1, 4, "Destructable");
+		Transform wall = Obstacle<ObstacleBehaviour>("Wall").transform;
+		Box("Bricks", wall, 0, 0, 1, 4, "Destructable");
 		return wall.gameObject;
 	}
 
