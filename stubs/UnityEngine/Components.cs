@@ -61,7 +61,7 @@ namespace UnityEngine {
 	public static class Physics {
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity) {
 			hitInfo = new RaycastHit();
-			foreach (BoxCollider c in Engine.Colliders()) {
+			foreach (BoxCollider c in Engine.Active<BoxCollider>()) {
 				Vector3 min = c.Min, max = c.Max;
 				float near = 0, far = maxDistance;
 				for (int axis = 0; axis < 3 && near <= far; axis++) {
