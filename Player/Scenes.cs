@@ -140,7 +140,7 @@ public static class Scenes {
 		fgSpriteExample example = Make("SpriteExample", null).AddComponent<fgSpriteExample>();
 		example.mySpriteMeshButton = Button("Button", null, camera, 0, -2);
 		example.mySpriteMeshButton.settings.spriteGroup = group;
-		Text("Text", example.mySpriteMeshButton.transform, camera, 0, 0, 0, "Play!");
+		Text("Text", example.mySpriteMeshButton.transform, camera, 0, 0, 0, "Stop!");
 		fgSpriteAnimation animation = Make("Animated", null, 0, 1).AddComponent<fgSpriteAnimation>();
 		animation.animations.Add(new fgSpriteAnimation.AnimationObject { id = "Loop", type = fgSpriteAnimation.AnimationObject.Type.Loop, frames = { 0, 1, 2, 3 } });
 		animation.playAutomatically = 0;

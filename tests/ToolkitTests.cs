@@ -15,6 +15,7 @@ public class ToolkitTests : GameTest {
 		fgSpriteMesh animated = Find("Animated").GetComponent<fgSpriteMesh>();
 		Run("wait 0.1");
 		Assert.Equal(1, animated.Sprite);
+		Assert.Equal("Stop!", Find("Text").GetComponent<fgSpriteTextMesh>().Text);
 		Run("click Button\nwait 0.5");
 		Assert.Equal("Play!", Find("Text").GetComponent<fgSpriteTextMesh>().Text);
 		Assert.False(animated.SpriteAnimation.IsPlaying);
