@@ -1,8 +1,8 @@
 /*
  * Shows an online leaderboard. Enabling the layer starts at the daily list, and each Next click
  * moves to the next period, wrapping from all-time back to daily. Every fetch clears the old rows,
- * shows a downloading header and starts a coroutine that requests that period's list. Each
- * "name|score" line of the response then becomes a numbered row under the header.
+ * shows a downloading header, stops an earlier fetch and starts a coroutine that requests that
+ * period's list. Each "name|score" line of the response then becomes a numbered row under the header.
  */
 using UnityEngine;
 using System.Collections;
@@ -72,6 +72,7 @@ public class HighscoresLayerBehaviour : LayerBehaviour {
 			// would leave the count unchanged and keep this loop spinning.
 			DestroyImmediate(scoreBase.GetChild(0).gameObject);
 		}
+		StopAllCoroutines();
 		StartCoroutine(GetHighscores2());
 	}
 	

@@ -45,6 +45,7 @@ public class PostScore2LayerBehaviour : LayerBehaviour {
 	
 	public void OnRetryClick(GameObject o) {
 		GameBehaviour.instance.sndSelect.Play();
+		posting = true;
 		stmMessage.Text = strPleaseWait;
 		smRetry.gameObject.SetActive(false);
 		StartCoroutine(PostHighscore());

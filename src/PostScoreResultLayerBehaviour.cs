@@ -35,6 +35,7 @@ public class PostScoreResultLayerBehaviour : LayerBehaviour {
 
 		Color c = new Color(Random.Range(0f,1f),Random.Range(0f,1f),Random.Range(0f,1f));
 		foreach (Transform _trans in scorePositions) {
+			if (_trans == null) continue;
 			_trans.renderer.material.color = c;
 			_trans.GetChild(0).renderer.material.color = c;
 		}

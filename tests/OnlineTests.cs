@@ -107,7 +107,7 @@ public class OnlineTests : GameTest, IDisposable {
 		Assert.Equal("YOUR NAME: ZO_", Text("YourName"));
 		Run("click Ok\nwait 1");
 		Serve();
-		Run("click Retry\nwait 0.1");
+		Run("click Retry\npress Escape\nwait 0.1");
 		Assert.Equal("ZO|4\n", new WWW(Scores + "get/alltime").text);
 		Assert.True(PostScoreResultLayerBehaviour.instance.activeSelf);
 	}

@@ -111,6 +111,7 @@ namespace UnityEngine {
 		[NonSerialized] internal bool awoken, live, started;
 
 		public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { Engine.Send(this, methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
