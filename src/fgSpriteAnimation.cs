@@ -154,7 +154,7 @@ public class fgSpriteAnimation : MonoBehaviour {
 	public void Play(string pID, int pStartFrame) {
 		_currentAnim = GetAnimationObjectFromID(pID);
 		_currentFrame = pStartFrame;
-		_isPlaying = true;
+		_isPlaying = _currentAnim != null;
 		_animTimer = 0;
 	}
 

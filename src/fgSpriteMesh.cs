@@ -57,7 +57,9 @@ public class fgSpriteMesh : fgSpriteBase
 		{
 			if(settings.spriteGroup != value)
 			{
+				OnDisable();
 				settings.spriteGroup = value;
+				if(isActiveAndEnabled) OnEnable();
 				UpdateMesh();
 			}
 		}

@@ -205,10 +205,10 @@ public static class fgSpriteRendererNineslice {
 				break;
 		}
 
-		//Top left does not require offsetting
+		//Top left keeps its pivot at the upper left corner
 		if(pSpriteMesh.SpriteAnchor == fgSpriteMesh.Anchor.UpperLeft) {
-			x = pSpriteMesh.SpriteGroup.textureData[pSprite].cropRect.x;
-			y = pSpriteMesh.SpriteGroup.textureData[pSprite].cropRect.y;
+			x = 0;
+			y = -offsetY;
 		}
 
 		return new Vector3(x + pSpriteMesh.SpriteAnchorOffset.x, y + pSpriteMesh.SpriteAnchorOffset.y, pSpriteMesh.SpriteAnchorOffset.z);

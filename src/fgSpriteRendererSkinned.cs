@@ -60,7 +60,7 @@ public static class fgSpriteRendererSkinned {
 		colors[3] = pMeshColor;
 
 		//Set the mesh data
-		Mesh m = new Mesh();
+		Mesh m = pMeshFilter.mesh;
 		m.vertices = vertices;
 		m.triangles = triangles;
 		m.uv = uvs;
@@ -113,10 +113,10 @@ public static class fgSpriteRendererSkinned {
 				break;
 		}
 
-		//Top left does not require offsetting
+		//Top left keeps its pivot at the upper left corner
 		if (pSpriteMesh.SpriteAnchor == fgSpriteMesh.Anchor.UpperLeft) {
-			x = pSpriteMesh.SpriteGroup.textureData[pSprite].cropRect.x;
-			y = pSpriteMesh.SpriteGroup.textureData[pSprite].cropRect.y;
+			x = 0;
+			y = -offsetY;
 		}
 
 		return new Vector3(x + pSpriteMesh.SpriteAnchorOffset.x, y + pSpriteMesh.SpriteAnchorOffset.y, pSpriteMesh.SpriteAnchorOffset.z);

@@ -134,6 +134,8 @@ public class ToolkitTests : GameTest {
 		sprite.BleedCompensation = Vector4.zero;
 		Near(new Vector3(-0.32f, -0.16f, 0), mesh.vertices[0]);
 		Near(Vector3.zero, sprite.Center);
+		sprite.SpriteAnchor = fgSpriteMesh.Anchor.UpperLeft;
+		Near(new Vector3(0, -0.32f, 0), mesh.vertices[0]);
 	}
 
 	[Fact]
@@ -152,6 +154,8 @@ public class ToolkitTests : GameTest {
 		sprite.transform.localScale = new Vector3(2, 2, 1);
 		Run("wait 0.02");
 		Near(new Vector3(0.04f, 0.30f, 0), mesh.vertices[1]);
+		sprite.SpriteAnchor = fgSpriteMesh.Anchor.UpperLeft;
+		Near(new Vector3(0, -0.02f, 0), mesh.vertices[0]);
 	}
 
 	[Fact]
@@ -233,5 +237,10 @@ public class ToolkitTests : GameTest {
 		fgSpriteRendererSkinned.Render(sprite, 1, filter, sprite.renderer, new Color(1, 1, 1, 1));
 		Near(new Vector3(0.64f, 0.32f, 0), filter.mesh.vertices[2]);
 		Assert.Equal(new Vector2(0.25f, 0.25f), filter.mesh.uv[2]);
+		Mesh first = filter.mesh;
+		sprite.SpriteAnchor = fgSpriteMesh.Anchor.UpperLeft;
+		fgSpriteRendererSkinned.Render(sprite, 1, filter, sprite.renderer, new Color(1, 1, 1, 1));
+		Assert.Same(first, filter.mesh);
+		Near(new Vector3(0, -0.32f, 0), filter.mesh.vertices[0]);
 	}
 }

@@ -110,7 +110,7 @@ namespace UnityEngine {
 	public sealed class MeshFilter : Component {
 		public Mesh sharedMesh;
 		public Mesh mesh {
-			get { return sharedMesh; }
+			get { return sharedMesh ? sharedMesh : sharedMesh = new Mesh(); }
 			set { sharedMesh = value; }
 		}
 	}

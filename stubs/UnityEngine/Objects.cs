@@ -112,6 +112,7 @@ namespace UnityEngine {
 
 		public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+		public bool isActiveAndEnabled { get { return live; } }
 		public void Invoke(string methodName, float time) { Engine.Send(this, methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
