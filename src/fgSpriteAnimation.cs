@@ -187,7 +187,7 @@ public class fgSpriteAnimation : MonoBehaviour {
 		if (_isPlaying) {
 			_animTimer += Time.deltaTime;
 
-			if (_animTimer >= 1f / (float)_currentAnim.frameRate) {
+			if (_animTimer >= 1f / _currentAnim.frameRate) {
 
 				//Go to next frame
 				_currentFrame++;

@@ -22,7 +22,7 @@ public static class fgSpriteRendererMesh {
 	/// <param name="pMeshColor">Sets the vertex color</param>
 	public static fgSpriteMesh.SpriteInfo Render(fgSpriteMesh pSpriteMesh, int pSprite, Mesh pMesh, Renderer pRenderer, Color pMeshColor) {
 		//Get the scale factor
-		float scaleFactor = pSpriteMesh.Size * 0.01f;
+		float scaleFactor = pSpriteMesh.Size * fgSpriteBase.SizeMod;
 
 
 		
@@ -35,8 +35,8 @@ public static class fgSpriteRendererMesh {
 
 		//Apply bleed compensation to the sprites rectangle
 		if (pSpriteMesh.BleedCompensation != Vector4.zero) {
-			float atlasTexelWidth = 1f / (float)pSpriteMesh.SpriteGroup.atlas.width;
-			float atlasTexelHeight = 1f / (float)pSpriteMesh.SpriteGroup.atlas.height;
+			float atlasTexelWidth = 1f / pSpriteMesh.SpriteGroup.atlas.width;
+			float atlasTexelHeight = 1f / pSpriteMesh.SpriteGroup.atlas.height;
 
 			float pl = atlasTexelWidth * pSpriteMesh.BleedCompensation.x;
 			float pt = atlasTexelHeight * pSpriteMesh.BleedCompensation.y;

@@ -23,7 +23,7 @@ public static class fgSpriteRendererNineslice {
 	/// <param name="pBorder">Optional border, if zero value provided we use the optical boundaries retrieved from the unpacker</param>
 	public static fgSpriteMesh.SpriteInfo Render(fgSpriteMesh pSpriteMesh, int pSprite, Mesh pMesh, Renderer pRenderer, Color pMeshColor, Vector4 pBorder) {
 		//Get the scale factor
-		float scaleFactor = pSpriteMesh.Size * 0.01f;
+		float scaleFactor = pSpriteMesh.Size * fgSpriteBase.SizeMod;
 
 		//Get the size of the cropped sprite
 		int width = (int)pSpriteMesh.SpriteGroup.textureData[pSprite].cropRect.width;
@@ -34,8 +34,8 @@ public static class fgSpriteRendererNineslice {
 
 		//Apply bleed compensation to the sprites rectangle
 		if (pSpriteMesh.BleedCompensation != Vector4.zero) {
-			float atlasTexelWidth = 1f / (float)pSpriteMesh.SpriteGroup.atlas.width;
-			float atlasTexelHeight = 1f / (float)pSpriteMesh.SpriteGroup.atlas.height;
+			float atlasTexelWidth = 1f / pSpriteMesh.SpriteGroup.atlas.width;
+			float atlasTexelHeight = 1f / pSpriteMesh.SpriteGroup.atlas.height;
 
 			float pl = atlasTexelWidth * pSpriteMesh.BleedCompensation.x;
 			float pt = atlasTexelHeight * pSpriteMesh.BleedCompensation.y;

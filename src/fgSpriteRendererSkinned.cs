@@ -16,7 +16,7 @@ public static class fgSpriteRendererSkinned {
 	/// <param name="pMeshColor">Sets the vertex color</param>
 	public static void Render(fgSpriteMesh pSpriteMesh, int pSprite, MeshFilter pMeshFilter, Renderer pRenderer, Color pMeshColor) {
 		//Get the scale factor
-		float scaleFactor = pSpriteMesh.Size * 0.01f;
+		float scaleFactor = pSpriteMesh.Size * fgSpriteBase.SizeMod;
 
 		//Get the size of the cropped sprite
 		int width = (int)pSpriteMesh.SpriteGroup.textureData[pSprite].cropRect.width;
