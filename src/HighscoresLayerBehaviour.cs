@@ -56,8 +56,8 @@ public class HighscoresLayerBehaviour : LayerBehaviour {
 			highscoreMode = HighscoreMode.Daily;
 		} else {
 			// Relies on the enum order Daily, Weekly, Monthly, Alltime; Alltime is handled above,
-			// so the cast never runs past the end.
-			highscoreMode = (HighscoreMode) highscoreMode + 1;
+			// so the step never runs past the end.
+			highscoreMode = highscoreMode + 1;
 		}
 		GetHighscores();
 	}

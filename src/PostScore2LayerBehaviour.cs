@@ -63,8 +63,7 @@ public class PostScore2LayerBehaviour : LayerBehaviour {
          CryptoStream cs = new CryptoStream(ms, alg.CreateEncryptor(), CryptoStreamMode.Write);
          cs.Write(clearData, 0, clearData.Length);
          cs.Close();
-         byte[] encryptedData = ms.ToArray();
-         return encryptedData;
+         return ms.ToArray();
      }
 
      public static string Encrypt(string clearText, string Password)
